@@ -87,6 +87,7 @@ public class Menu : MonoBehaviour {
 		}
 
 		source = GetComponent<AudioSource> ();
+		StartCoroutine (Loading ());
 	}
 
 	IEnumerator Loading()
