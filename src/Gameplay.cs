@@ -147,9 +147,8 @@ public class Gameplay : MonoBehaviour {
 	/// </summary>
 	void Awake()
 	{
-		// When no "sound" key is saved, neither branch runs and the listener volume is left
-		// unchanged.
-		if (PlayerPrefs.GetString ("sound").Equals ("on")) 
+		// A missing "sound" key counts as on, so a mute left by Fail does not last.
+		if (PlayerPrefs.GetString ("sound", "on").Equals ("on")) 
 		{
 			AudioListener.volume = 1;
 		} 
@@ -381,8 +380,8 @@ public class Gameplay : MonoBehaviour {
 		HideGui ();
 		HideCrossHair ();
 		yield return new WaitForSeconds (3.0f);
-		// Mutes everything for the fail screen; the saved sound setting is reapplied on the next
-		// scene's Awake.
+		// Mutes everything for the fail screen; the next scene applies the saved sound setting again,
+		// a missing key counting as on.
 		AudioListener.volume=0;
 		Time.timeScale = 0;
 		FailPanel.SetActive (true);
@@ -420,5 +419,6 @@ public class Gameplay : MonoBehaviour {
 		source.Play ();
 		print ("Menu Clicked");
 		Application.LoadLevel (0);
+		Time.timeScale = 1;
 	}
 }

@@ -33,7 +33,7 @@ public class Menu : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		if (PlayerPrefs.GetString ("sound").Equals ("on")) 
+		if (PlayerPrefs.GetString ("sound", "on").Equals ("on")) 
 		{
 			print ("sound On");
 			Sound.GetComponent<Image> ().sprite=sprite[0];

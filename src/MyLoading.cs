@@ -8,7 +8,7 @@ public class MyLoading : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		if (PlayerPrefs.GetString ("sound").Equals ("on")) 
+		if (PlayerPrefs.GetString ("sound", "on").Equals ("on")) 
 		{
 			AudioListener.volume = 1;
 		} 

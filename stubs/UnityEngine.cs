@@ -418,9 +418,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static string GetString (string key)
+		public static string GetString (string key, string defaultValue = "")
 		{
-			return Values.TryGetValue (key, out string v) ? v : "";
+			return Values.TryGetValue (key, out string v) ? v : defaultValue;
 		}
 
 		public static int GetInt (string key)
