@@ -33,8 +33,9 @@ public class UsingMuzzleFlsh : MonoBehaviour {
 		if (isMuzzleFlash == true) {
 			isMuzzleFlash = false;
 			print ("muzzle flash effect");
-			// Repeats every 0.3 s with no first delay, and nothing shown cancels it, so each new
-			// trigger adds another overlapping schedule.
+			// Repeats every 0.3 s with no first delay; a new trigger restarts the schedule
+			// instead of adding another.
+			CancelInvoke ("RunningMuzzle");
 			InvokeRepeating ("RunningMuzzle", 0.0f, 0.3f);
 		}
 	}

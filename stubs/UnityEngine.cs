@@ -157,6 +157,11 @@ namespace UnityEngine
 			Engine.jobs.Add (new Engine.Job { owner = this, method = methodName, due = Engine.now + time, rate = repeatRate, frame = -1 });
 		}
 
+		public void CancelInvoke (string methodName)
+		{
+			Engine.jobs.RemoveAll (j => j.owner == this && j.method == methodName);
+		}
+
 		internal void Send (string message)
 		{
 			GetType ().GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (this, null);

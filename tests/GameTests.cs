@@ -276,6 +276,8 @@ public class GameTests
 		Assert.Equal (4, Count ("instantiate muzzle"));
 		Assert.Equal (4, Count ("play GunFireSound"));
 		Assert.DoesNotContain (Engine.All (), g => g.name == "MuzzleFlash(Clone)");
+		Run ("UsingMuzzleFlsh.isMuzzleFlash=true", "wait 1");
+		Assert.Equal (8, Count ("instantiate muzzle"));
 	}
 
 	[Fact]
