@@ -100,13 +100,13 @@ public class Menu : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		if (Input.GetKeyDown ((KeyCode.Escape)) && MainMenu.activeSelf) 
+		if (Input.GetKeyDown (KeyCode.Escape) && MainMenu.activeSelf) 
 		{
 			AdsManager.Instance.ShowApLovinRewardedVideo ();
 			QuitPanel.SetActive (true);
 			AdsManager.Instance.DestroyNativeLargeTopLeft ();
 		}
-		else if (Input.GetKeyDown ((KeyCode.Escape)) && SelectionPanel.activeSelf) 
+		else if (Input.GetKeyDown (KeyCode.Escape) && SelectionPanel.activeSelf) 
 		{
 			SelectionPanel.SetActive (false);
 			MainMenu.SetActive (true);
